@@ -244,7 +244,7 @@ namespace Install
                     {
                         ProcessStartInfo startInfo = new ProcessStartInfo(_FrameWorkSetupFilename);
                         startInfo.Verb = "runas";
-                        startInfo.Arguments = " -ArgumentList /norestart /q -Wait -Verb RunAs";
+                        startInfo.Arguments = "/q /norestart";
                         Process p = Process.Start(startInfo);
                         p.WaitForExit();
                         exitCode = p.ExitCode;
@@ -262,16 +262,16 @@ namespace Install
                     {
                         Reboot();
                     }
-                    else if (exitCode == -1223) //User cancelled the installation.
+                    else if (exitCode == -1223 || exitCode == 1602) //User cancelled the installation.
                     {
                         ErrorMessage = "";
                         DisplayError(MyStrings.Install_StepFrameworkInstallationCancelled);
                         quit = true;
                     }
-                    else if (exitCode < 0) //The installation failed.
+                    else if (exitCode != 0) //The installation failed.
                     {
                         ErrorMessage = "";
-                        DisplayError(String.Format(MyStrings.Install_StepFrameworkInstallationError, -exitCode));
+                        DisplayError(String.Format(MyStrings.Install_StepFrameworkInstallationError, Math.Abs(exitCode)));
                         quit = true;
                     }
                     else
