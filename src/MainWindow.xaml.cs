@@ -208,6 +208,16 @@ namespace Install
 
         public void webClient_DownloadFileCompleted(object sender, AsyncCompletedEventArgs e)
         {
+            if (e.Error != null)
+            {
+                ErrorMessage = e.Error.Message;
+                DisplayError(MyStrings.Install_StepFrameworkInstallationError);
+                Application.Current.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal, new Action(() =>
+                {
+                    Application.Current.Shutdown();
+                }));
+                return;
+            }
             installFramework45();
         }
 
@@ -321,6 +331,7 @@ namespace Install
             RegistryKey LUserReg = Registry.CurrentUser.OpenSubKey(@"SOFTWARE\Microsoft\Windows\CurrentVersion\RunOnce", true);
             string currentLocation = Assembly.GetEntryAssembly().Location;
             LUserReg.SetValue(_ProductName, currentLocation, RegistryValueKind.String);
+            LUserReg.Close();
             ErrorMessage = "";
             DisplayError(MyStrings.Install_StepRebootNeededMessage);
             Application.Current.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal, new Action(() =>
@@ -337,7 +348,7 @@ namespace Install
                 try
                 {
                     string subkey = "SOFTWARE\\Microsoft\\NET Framework Setup\\NDP\\v4\\Full";
-                    RegistryKey ndpKey = Registry.LocalMachine.OpenSubKey(subkey); if (ndpKey != null && ndpKey.GetValue("Release") != null) return true; else return false;
+                    using (RegistryKey ndpKey = Registry.LocalMachine.OpenSubKey(subkey)) if (ndpKey != null && ndpKey.GetValue("Release") != null) return true; else return false;
                 }
                 catch (Exception)
                 {
