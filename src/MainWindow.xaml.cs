@@ -62,7 +62,7 @@ namespace Install
                 return (_Version);
             }
         }
-        string _FrameWorkSetupFilename;
+        string _FrameworkSetupFilename;
 
         bool _FrameworkInstall = false;
 
@@ -77,7 +77,7 @@ namespace Install
             }
         }
 
-        WebClient WebClient = new WebClient();
+        WebClient webClient = new WebClient();
         public MainWindow()
         {
             InitializeComponent();
@@ -99,8 +99,6 @@ namespace Install
             backgroundBrush.ImageSource = new BitmapImage(new Uri("pack://application:,,,/InstallBanner.png", UriKind.Absolute));
 
             Banner.Background = backgroundBrush;
-
-            Application app = Application.Current;
 
             AppliVersion.Text = "";
 
@@ -167,16 +165,16 @@ namespace Install
                     Status.Text = MyStrings.Install_StepFrameworkDownload;
                     progressBarInstall.IsIndeterminate = false;
                 }));
-                WebClient.DownloadProgressChanged += webClient_DownloadProgressChanged;
-                WebClient.DownloadFileCompleted += webClient_DownloadFileCompleted;
+                webClient.DownloadProgressChanged += webClient_DownloadProgressChanged;
+                webClient.DownloadFileCompleted += webClient_DownloadFileCompleted;
 
                 // URI attention au lien en https moins facile à manipuler
 
                 Uri framework45URL = new Uri("https://download.microsoft.com/download/B/A/4/BA4A7E71-2906-4B2D-A0E1-80CF16844F5F/dotNetFx45_Full_setup.exe");
-                _FrameWorkSetupFilename = Path.Combine(Path.GetTempPath(), "dotNetFx45_Full_setup.exe");
-                if (File.Exists(_FrameWorkSetupFilename)) File.Delete(_FrameWorkSetupFilename);
+                _FrameworkSetupFilename = Path.Combine(Path.GetTempPath(), "dotNetFx45_Full_setup.exe");
+                if (File.Exists(_FrameworkSetupFilename)) File.Delete(_FrameworkSetupFilename);
                 _FrameworkInstall = true;
-                WebClient.DownloadFileAsync(framework45URL, _FrameWorkSetupFilename);
+                webClient.DownloadFileAsync(framework45URL, _FrameworkSetupFilename);
             }
             else
             {
@@ -227,9 +225,9 @@ namespace Install
             {
                 try
                 {
-                    double divide = e.ProgressPercentage / 2;
-                    if (divide != progressBarInstall.Value)
-                        progressBarInstall.Value = divide;
+                    double progress = e.ProgressPercentage / 2;
+                    if (progress != progressBarInstall.Value)
+                        progressBarInstall.Value = progress;
                 }
                 catch { }
             }));
@@ -252,7 +250,7 @@ namespace Install
                 {
                     try
                     {
-                        ProcessStartInfo startInfo = new ProcessStartInfo(_FrameWorkSetupFilename);
+                        ProcessStartInfo startInfo = new ProcessStartInfo(_FrameworkSetupFilename);
                         startInfo.Verb = "runas";
                         startInfo.Arguments = "/q /norestart";
                         Process p = Process.Start(startInfo);
@@ -267,7 +265,7 @@ namespace Install
                     {
                         progressBarInstall.IsIndeterminate = false;
                     }));
-                    if (File.Exists(_FrameWorkSetupFilename)) File.Delete(_FrameWorkSetupFilename);
+                    if (File.Exists(_FrameworkSetupFilename)) File.Delete(_FrameworkSetupFilename);
                     if (exitCode == 1641 || exitCode == 3010) //Successful install / Reboot needed
                     {
                         Reboot();
@@ -328,10 +326,10 @@ namespace Install
             {
                 Status.Text = MyStrings.Install_StepRebootNeeded;
             }));
-            RegistryKey LUserReg = Registry.CurrentUser.OpenSubKey(@"SOFTWARE\Microsoft\Windows\CurrentVersion\RunOnce", true);
+            RegistryKey runOnceKey = Registry.CurrentUser.OpenSubKey(@"SOFTWARE\Microsoft\Windows\CurrentVersion\RunOnce", true);
             string currentLocation = Assembly.GetEntryAssembly().Location;
-            LUserReg.SetValue(_ProductName, currentLocation, RegistryValueKind.String);
-            LUserReg.Close();
+            runOnceKey.SetValue(_ProductName, currentLocation, RegistryValueKind.String);
+            runOnceKey.Close();
             ErrorMessage = "";
             DisplayError(MyStrings.Install_StepRebootNeededMessage);
             Application.Current.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal, new Action(() =>
@@ -348,7 +346,8 @@ namespace Install
                 try
                 {
                     string subkey = "SOFTWARE\\Microsoft\\NET Framework Setup\\NDP\\v4\\Full";
-                    using (RegistryKey ndpKey = Registry.LocalMachine.OpenSubKey(subkey)) if (ndpKey != null && ndpKey.GetValue("Release") != null) return true; else return false;
+                    using (RegistryKey ndpKey = Registry.LocalMachine.OpenSubKey(subkey))
+                        return ndpKey != null && ndpKey.GetValue("Release") != null;
                 }
                 catch (Exception)
                 {
